@@ -30,7 +30,7 @@ namespace EditableObjects
                 ((XamDataGrid)sender).ExecuteCommand(DataPresenterCommands.StartEditMode);
         }
 
-        private bool HasDataError(Infragistics.Windows.DataPresenter.DataRecord dataRecord)
+        private bool HasDataError(DataRecord dataRecord)
         {
             return (dataRecord.HasDataError 
                 || !String.IsNullOrEmpty(((IDataErrorInfo)dataRecord.DataItem).Error));
